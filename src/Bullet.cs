@@ -1,0 +1,91 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class Bullet : MonoBehaviour
+{
+    private GameObject GameManager;
+
+    public int selfDestructDistance;
+
+    public Transform bulletShot;
+
+    public Transform shotEffectSpawn;
+
+    public bool isBasic;
+
+    public bool isFire;
+
+    public float despawnTime = 0.5f;
+
+    private Enemy enemyRefJS;
+
+    private Turret turretReference;
+
+    private Transform ch_transform;
+
+    public virtual void Awake()
+    {
+        GameManager = GameObject.FindWithTag("GameManager");
+        ch_transform = (Transform)GetComponent(typeof(Transform));
+    }
+
+    public virtual void OnSpawned()
+    {
+        Invoke("DespawnTimer", despawnTime);
+    }
+
+    public virtual void OnDespawned()
+    {
+        turretReference = null;
+        enemyRefJS = null;
+        CancelInvoke();
+    }
+
+    public virtual void DespawnTimer()
+    {
+        PathologicalGames.PoolManager.Pools["Bullets"].Despawn(ch_transform);
+    }
+
+    public virtual void OnCollisionEnter2D(Collision2D coll)
+    {
+        if (coll.gameObject.CompareTag("enemy"))
+        {
+            enemyRefJS = (Enemy)coll.gameObject.GetComponent(typeof(Enemy));
+            PathologicalGames.PoolManager.Pools["Bullets"].Spawn(bulletShot, shotEffectSpawn.position, ch_transform.rotation);
+            if (isBasic)
+            {
+                enemyRefJS.applyDamage(10);
+            }
+            else
+            {
+                if (isFire)
+                {
+                    enemyRefJS.SetInternalFire(true);
+                    enemyRefJS.applyDamage(10);
+                    ((Fade)coll.gameObject.GetComponent(typeof(Fade))).FireOn();
+                }
+            }
+
+            PathologicalGames.PoolManager.Pools["Bullets"].Despawn(ch_transform);
+        }
+        else
+        {
+            if (coll.gameObject.CompareTag("upgrade"))
+            {
+                PathologicalGames.PoolManager.Pools["Bullets"].Spawn(bulletShot, shotEffectSpawn.position, ch_transform.rotation);
+                ((Upgrade)coll.gameObject.GetComponent(typeof(Upgrade))).SetTurretHitRef(turretReference);
+                ((Upgrade)coll.gameObject.GetComponent(typeof(Upgrade))).ApplyUpgrade();
+                PathologicalGames.PoolManager.Pools["Bullets"].Despawn(ch_transform);
+            }
+        }
+    }
+
+    public virtual void AssignTurretRef(Turret theTurret)
+    {
+        turretReference = theTurret;
+    }
+    public virtual void Main()
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class DontDestroyLoad : MonoBehaviour
+{
+    public void Awake()
+    {
+        DontDestroyOnLoad(this);
+    }
+}
