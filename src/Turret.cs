@@ -183,6 +183,35 @@ public class Turret : MonoBehaviour
         }
     }
 
+    public virtual void OnEnable()
+    {
+        TouchManager.Instance.TouchesBegan += touchesBeganHandler;
+        TouchManager.Instance.TouchesMoved += touchesMovedHandler;
+        TouchManager.Instance.TouchesEnded += touchesEndedHandler;
+    }
+
+    public virtual void OnDisable()
+    {
+        TouchManager.Instance.TouchesBegan -= touchesBeganHandler;
+        TouchManager.Instance.TouchesMoved -= touchesMovedHandler;
+        TouchManager.Instance.TouchesEnded -= touchesEndedHandler;
+    }
+
+    private void touchesBeganHandler(object sender, TouchEventArgs e)
+    {
+        foreach (ITouch touch in e.Touches) OnTouchBegan(touch);
+    }
+
+    private void touchesMovedHandler(object sender, TouchEventArgs e)
+    {
+        foreach (ITouch touch in e.Touches) OnTouchMoved(touch);
+    }
+
+    private void touchesEndedHandler(object sender, TouchEventArgs e)
+    {
+        foreach (ITouch touch in e.Touches) OnTouchEnded(touch);
+    }
+
     public virtual void OnTouchBegan(ITouch touch)
     {
         if (!EventSystem.current.IsPointerOverGameObject())
