@@ -106,7 +106,7 @@ namespace Host
 				decal.tag = "enemy_dead_decal";
 				Add<SpriteRenderer>(decal);
 				Add<Fade>(decal, f => { f.isDecal = true; f.burnEffectPE = burnEffect; f.fadeCoolDownTime = 0.1f; f.fadeAmount = 0.02f; f.greenBlueFade = 0.05f; f.redFade = 0.025f; });
-				Add<SphereCollider>(Obj(name + "Flame", decal.transform)).gameObject.layer = 11;
+				Add<SphereCollider>(Obj(name + "Flame", decal.transform), c => c.radius = 0.6f).gameObject.layer = 11;
 				return decal.transform;
 			}
 			var zombie = Obj("zombie");
@@ -116,10 +116,10 @@ namespace Host
 			Add<CircleCollider2D>(zombie);
 			Animate(zombie, false, Clip("zombie_basic_idle", 1), Clip("zombie_basic_lurch", 1),
 				Clip("zombie_basic_slam", 0.5f, new AnimationEvent(0.3f, "hurtTurretToAttack", 10)),
-				Clip("zombie_basic_death", 1), Clip("zombie_basic_explode", 0.4f, new AnimationEvent(0.4f, "DespawnThis")));
+				Clip("zombie_basic_death", 1, new AnimationEvent(0.5f, "OnFireCheck")), Clip("zombie_basic_explode", 0.4f, new AnimationEvent(0.4f, "DespawnThis")));
 			var flame = Obj("zombieFlame", zombie.transform);
 			flame.layer = 11;
-			Add<SphereCollider>(flame);
+			Add<SphereCollider>(flame, c => c.radius = 0.6f);
 			Add<flameTriggerCollision>(flame);
 			Add<Fade>(zombie, f => { f.burnEffectPE = burnEffect; f.fadeCoolDownTime = 0.05f; f.fireCoolDownTime = 0.02f; f.fadeAmount = 0.02f; f.greenBlueFade = 0.1f; f.redFade = 0.05f; });
 			Add<Enemy>(zombie, e =>
