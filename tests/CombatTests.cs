@@ -132,6 +132,8 @@ public class CombatTests : GameTest
 	{
 		StartGame();
 		var turret = Get<Turret>("Turret");
+		Manager.GetComponent<SpawnManager>().maxEnemyCount = 0;
+		Zombies.Single().DespawnThis();
 		turret.applyDamage(30);
 		Shoot(2);
 		Assert.Equal(300, Score);
@@ -143,18 +145,18 @@ public class CombatTests : GameTest
 		Shoot(4);
 		Assert.Equal(1000, Score);
 		Assert.Contains(Engine.objects, o => o.name == "armageddon(Clone)");
-		Shoot(3);
-		Assert.Equal(1400, Score);
-		Assert.Equal(-1, Field(turret, "fireMode"));
 		Shoot(0);
+		Assert.Equal(1100, Score);
+		Assert.Equal(1, Field(turret, "fireMode"));
+		Run("wait 10");
+		Assert.Equal(0, Field(turret, "fireMode"));
+		Shoot(3);
 		Assert.Equal(1500, Score);
 		Assert.Equal(-1, Field(turret, "fireMode"));
-		string said = Run("wait 10");
-		Assert.Contains("audio: play fireRing", said);
-		Assert.Equal(0, Field(turret, "fireMode"));
-		Shoot(0);
-		Assert.Equal(1, Field(turret, "fireMode"));
-		Run("wait 10.1");
+		turret.SetFireMode(1, 10);
+		Assert.Equal(1600, Score);
+		Assert.Equal(-1, Field(turret, "fireMode"));
+		Assert.Contains("audio: play fireRing", Run("wait 10"));
 		Assert.Equal(0, Field(turret, "fireMode"));
 	}
 
