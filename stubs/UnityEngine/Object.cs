@@ -14,8 +14,15 @@ namespace UnityEngine
 
 	public class Object
 	{
-		public string name;
+		string objectName;
 		internal bool destroyed;
+
+		/// <summary>A component's name is its object's.</summary>
+		public string name
+		{
+			get => this is Component c ? c.gameObject.name : objectName;
+			set { if (this is Component c) c.gameObject.name = value; else objectName = value; }
+		}
 
 		static bool Dead(Object o) => o is null || o.destroyed;
 		public static bool operator ==(Object a, Object b) => Dead(a) ? Dead(b) : !Dead(b) && ReferenceEquals(a, b);
@@ -73,7 +80,6 @@ namespace UnityEngine
 		{
 			var c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
-			c.name = name;
 			components.Add(c);
 			if (awoken && live) Engine.Wake(c);
 			return c;
