@@ -179,8 +179,8 @@ namespace Host
 				Add<AnimationEventFunctions>(hit);
 				Animate(hit, true, Clip("hit", 0.2f, new AnimationEvent(0.2f, "Despawn", "Bullets")));
 				bullets = new[] { Bullet("bullet", hit.transform, false), Bullet("fireBullet", hit.transform, true) };
-				upgrades = new[] { Upgrade("upgradeFireBullets", 1, 10), Upgrade("upgradeFireRing", -3, 0), Upgrade("upgradeHealth", -2, 0),
-					Upgrade("upgradeFlameThrower", -1, 10), Upgrade("upgradeArmageddon", -4, 0) };
+				upgrades = new[] { Upgrade("upgradeFireBullets", 1, 10), Upgrade("upgradeFlameThrower", -1, 10), Upgrade("upgradeFireRing", -3, 0),
+					Upgrade("upgradeHealth", -2, 0), Upgrade("upgradeArmageddon", -4, 0) };
 				turretDecal = Obj("turretDecal");
 				Add<SpriteRenderer>(turretDecal);
 				Add<DestroyTimer>(turretDecal, d => d.destroyTime = 30);

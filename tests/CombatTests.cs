@@ -106,17 +106,17 @@ public class CombatTests : GameTest
 		misc.SetPowerUpLockModifier(0);
 		SetField(misc, "powerUpAttemptCount", new[] { 0, 4, 5, 0, 0 });
 		misc.RandomPowerUpDrop(at);
-		Assert.Single(Active("upgradeFireRing(Clone)"));
+		Assert.Single(Active("upgradeFlameThrower(Clone)"));
 		Assert.Equal(new[] { 1, 0, 6, 1, 1 }, (int[])Field(misc, "powerUpAttemptCount"));
 		misc.RandomPowerUpDrop(at);
-		Assert.Single(Active("upgradeHealth(Clone)"));
+		Assert.Single(Active("upgradeFireRing(Clone)"));
 		Random.rng = new Fixed(0.95);
 		SetField(misc, "powerUpAttemptCount", new int[5]);
 		misc.RandomPowerUpDrop(at);
 		Assert.Single(Active("upgradeArmageddon(Clone)"));
 		misc.SetPowerUpLockModifier(3);
 		misc.RandomPowerUpDrop(at);
-		Assert.Equal(2, Active("upgradeFireRing(Clone)").Length);
+		Assert.Equal(2, Active("upgradeFlameThrower(Clone)").Length);
 	}
 
 	/// <summary>Drops the power-up above the turret and shoots it.</summary>
@@ -135,11 +135,11 @@ public class CombatTests : GameTest
 		Manager.GetComponent<SpawnManager>().maxEnemyCount = 0;
 		Zombies.Single().DespawnThis();
 		turret.applyDamage(30);
-		Shoot(2);
+		Shoot(3);
 		Assert.Equal(300, Score);
 		Assert.Equal(50, turret.life);
 		Assert.Equal(0.784f, turret.GetComponent<SpriteRenderer>().color.g, 3);
-		Shoot(1);
+		Shoot(2);
 		Assert.Equal(500, Score);
 		Assert.Contains(Engine.objects, o => o.name == "fireRing(Clone)");
 		Shoot(4);
@@ -150,7 +150,7 @@ public class CombatTests : GameTest
 		Assert.Equal(1, Field(turret, "fireMode"));
 		Run("wait 10");
 		Assert.Equal(0, Field(turret, "fireMode"));
-		Shoot(3);
+		Shoot(1);
 		Assert.Equal(1500, Score);
 		Assert.Equal(-1, Field(turret, "fireMode"));
 		turret.SetFireMode(1, 10);
