@@ -205,4 +205,22 @@ public class CombatTests : GameTest
 		Assert.True(other.GetComponent<Fade>().ReturnFireState());
 		Assert.Contains("audio: fade out zombie_basic_deadBurn", said + Run("wait 1"));
 	}
+
+	[Fact]
+	public void TheFireRingAndArmageddonSetAlightWhatTheyReach()
+	{
+		StartGame();
+		var turret = Get<Turret>("Turret");
+		var zombie = VisibleZombie();
+		while (zombie.transform.position.magnitude > 7.5f) Engine.Frame();
+		turret.SetFireMode(-3, 0);
+		Run("wait 0.05");
+		Assert.True(zombie.GetComponent<Fade>().ReturnFireState());
+		var other = PoolManager.Pools["Enemies"].Spawn(zombie.transform, new Vector3(0, -9, 0), Quaternion.identity).GetComponent<Enemy>();
+		other.GetComponent<Fade>().OnTriggerEnter2D(GameObject.Find("VisibilityBorder").GetComponent<Collider2D>());
+		turret.SetFireMode(-4, 0);
+		Run("wait 0.05");
+		Assert.False((bool)Field(other, "alive"));
+		Assert.True(other.GetComponent<Fade>().ReturnFireState());
+	}
 }

@@ -38,8 +38,8 @@ namespace UnityEngine
 		/// <summary>A fresh engine: nothing loaded, saved settings read back, then scene 0.</summary>
 		public static void Start(int scene = 0)
 		{
-			foreach (var go in objects.ToArray()) go.destroyed = true;
-			objects.Clear(); invokes.Clear(); coroutines.Clear(); destroys.Clear();
+			foreach (var go in objects.ToArray()) MarkDestroyed(go);
+			invokes.Clear(); coroutines.Clear(); destroys.Clear();
 			gameTime = fixedLeft = 0; quit = false; levelToLoad = null;
 			Time.timeScale = 1; Time.realtimeSinceStartup = 0; Time.deltaTime = 0;
 			Input.Reset();
