@@ -111,7 +111,6 @@ namespace UnityEngine
 		bool playing;
 		float time;
 
-		public bool isPlaying => playing;
 		public void Play() { playing = true; time = 0; }
 		public void Stop() => Stop(true);
 		public void Stop(bool withChildren)
