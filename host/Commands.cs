@@ -47,7 +47,7 @@ namespace Host
 			object arg = null;
 			if (words.Length > 3)
 				arg = int.TryParse(words[3], out int n) ? n : GameObject.Find(words[3]);
-			Engine.Send(target, words[2], arg, false);
+			Engine.Send(target, words[2], arg);
 		}
 
 		static void Show()

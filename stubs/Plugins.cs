@@ -39,7 +39,7 @@ namespace PathologicalGames
 			instance.rotation = rot;
 			spawned.Add(instance);
 			instance.gameObject.SetActive(true);
-			Engine.Send(instance.gameObject, "OnSpawned", null, false);
+			Engine.Send(instance.gameObject, "OnSpawned", null);
 			return instance;
 		}
 
@@ -56,7 +56,7 @@ namespace PathologicalGames
 		public void Despawn(Transform instance)
 		{
 			if (!spawned.Remove(instance)) return;
-			Engine.Send(instance.gameObject, "OnDespawned", null, false);
+			Engine.Send(instance.gameObject, "OnDespawned", null);
 			instance.gameObject.SetActive(false);
 		}
 	}

@@ -95,7 +95,7 @@ namespace UnityEngine
 				bool ended = s.time >= s.clip.length;
 				foreach (var e in s.clip.events)
 					if (s.playing && e.time >= from && (e.time < s.time || ended && e.time <= s.clip.length) && gameObject.live)
-						Engine.Send(gameObject, e.functionName, e.parameter, false);
+						Engine.Send(gameObject, e.functionName, e.parameter);
 				if (ended) { if (s.clip.loop) s.time = 0; else s.playing = false; }
 			}
 		}
@@ -131,7 +131,7 @@ namespace UnityEngine
 				{
 					var to = c.transform.position - transform.position;
 					if (to.magnitude <= reach && (coneAngle <= 0 || Angle(to) <= coneAngle / 2))
-						Engine.Send(gameObject, "OnParticleCollision", c.gameObject, false);
+						Engine.Send(gameObject, "OnParticleCollision", c.gameObject);
 				}
 			time += deltaTime;
 			if (!loop && time >= duration) Stop();

@@ -117,7 +117,7 @@ namespace UnityEngine
 		/// <summary>Sends a message to every live object, as the engine does for application events.</summary>
 		public static void SendToAll(string message, object arg)
 		{
-			foreach (var go in Live()) Send(go, message, arg, false);
+			foreach (var go in Live()) Send(go, message, arg);
 		}
 
 		internal static void Step(Coroutine co)
@@ -129,15 +129,14 @@ namespace UnityEngine
 			co.resumeAt = co.routine.Current is WaitForSeconds w ? gameTime + w.seconds : 0;
 		}
 
-		internal static void Send(GameObject go, string message, object arg, bool onlyEnabled)
+		/// <summary>Sends a message to every script on the object, enabled or not.</summary>
+		internal static void Send(GameObject go, string message, object arg)
 		{
 			foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
-				if (!mb.destroyed && (!onlyEnabled || mb.enabled)) Call(mb, message, arg);
+				if (!mb.destroyed) Call(mb, message, arg);
 		}
 
-		internal static void Send(Component c, string message, object arg, bool onlyEnabled) => Call((MonoBehaviour)c, message, arg);
-
-		static void Call(MonoBehaviour target, string message, object arg)
+		internal static void Call(MonoBehaviour target, string message, object arg)
 		{
 			var type = target.GetType();
 			if (!methods.TryGetValue((type, message), out var m))

@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -106,7 +105,7 @@ namespace UnityEngine
 		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.live && o.name == name);
 		public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(o => o.live && o.tag == tag);
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(o => o.live && o.tag == tag).ToArray();
-		public void SendMessage(string methodName, object value) => Engine.Send(this, methodName, value, false);
+		public void SendMessage(string methodName, object value) => Engine.Send(this, methodName, value);
 	}
 
 	public class Component : Object
@@ -172,7 +171,7 @@ namespace UnityEngine
 			{
 				if (value == isEnabled) return;
 				isEnabled = value;
-				if (gameObject.live && gameObject.awoken && this is MonoBehaviour) Engine.Send(this, value ? "OnEnable" : "OnDisable", null, true);
+				if (gameObject.live && gameObject.awoken && this is MonoBehaviour mb) Engine.Call(mb, value ? "OnEnable" : "OnDisable", null);
 			}
 		}
 	}

@@ -117,7 +117,7 @@ namespace UnityEngine
 			touching.Clear();
 			touching.UnionWith(now);
 			foreach (var (to, message, arg) in messages)
-				if (to.live) Engine.Send(to, message, arg, false);
+				if (to.live) Engine.Send(to, message, arg);
 		}
 
 		internal static void Reset() => touching.Clear();
