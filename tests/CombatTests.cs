@@ -68,10 +68,13 @@ public class CombatTests : GameTest
 		StartGame();
 		var zombie = VisibleZombie();
 		zombie.applyDamage(20);
-		Assert.Contains("audio: play zombie_basic_criticalDeath", Run("touch " + Screen(zombie.transform.position), "wait 1", "release"));
+		var said = Run("touch " + Screen(zombie.transform.position));
+		for (int i = 0; i < 20 && !said.Contains("criticalDeath"); i++) said += Run("wait 0.05");
 		Assert.True(Score >= 15);
-		Run("wait 1.5");
+		said += Run("wait 0.5");
 		Assert.False(zombie.gameObject.activeSelf);
+		said += Run("wait 1.5", "release");
+		Assert.InRange(Count(said, "audio: play zombie_basic_criticalDeath"), 1, 6);
 		Assert.NotEmpty(Active("explodedDecal(Clone)"));
 		Assert.NotEmpty(Active("gibsDecal(Clone)"));
 	}
@@ -177,7 +180,9 @@ public class CombatTests : GameTest
 		StartGame();
 		Get<Turret>("Turret").SetFireMode(1, 10);
 		var zombie = VisibleZombie();
-		string said = Run("touch " + Screen(zombie.transform.position), "wait 1", "release");
+		string said = Run("touch " + Screen(zombie.transform.position));
+		for (int i = 0; i < 20 && !said.Contains("audio: event zombie_basic_deadBurn"); i++) said += Run("wait 0.05");
+		Run("release");
 		Assert.Contains("audio: event zombie_basic_deadBurn", said);
 		Assert.True(zombie.GetComponent<Fade>().ReturnFireState());
 		Assert.False((bool)Field(zombie, "alive"));

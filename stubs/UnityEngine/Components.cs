@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's rendering, animation and particle components (SpriteRenderer, GUIText,
 // Animator, Camera, Animation, ParticleSystem): plain, with nothing drawn. Animation clips carry events
-// that are sent to the object's scripts as the clip passes them; a particle system that plays sends
+// that are sent to the object's scripts as the clip passes them (Play stops the others in the clip's
+// layer and starts it from 0 unless it is already playing); a particle system that plays sends
 // OnParticleCollision for each enabled 3D collider within its reach (and cone).
 using System.Collections.Generic;
 using System.Linq;
@@ -71,8 +72,8 @@ namespace UnityEngine
 		{
 			var state = this[name];
 			if (state == null) return false;
-			foreach (var other in States.Values.Where(o => o.layer == state.layer)) other.playing = false;
-			state.time = 0;
+			foreach (var other in States.Values.Where(o => o.layer == state.layer && o != state)) other.playing = false;
+			if (!state.playing) state.time = 0;
 			state.playing = true;
 			return true;
 		}
