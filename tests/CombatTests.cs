@@ -17,6 +17,14 @@ public class CombatTests : GameTest
 	static int Score => Manager.GetComponent<ScoreManager>().GetScore();
 	static GameObject[] Active(string name) => Engine.Live().Where(o => o.name == name).ToArray();
 
+	/// <summary>Touches over the position and holds, up to 1 s, until the line is printed.</summary>
+	string HoldUntil(Vector3 position, string line)
+	{
+		string said = Run("touch " + Screen(position));
+		for (int i = 0; i < 20 && !said.Contains(line); i++) said += Run("wait 0.05");
+		return said;
+	}
+
 	[Fact]
 	public void TouchAimsAndFiresAtItsCooldownDragReAimsReleaseStops()
 	{
@@ -68,8 +76,7 @@ public class CombatTests : GameTest
 		StartGame();
 		var zombie = VisibleZombie();
 		zombie.applyDamage(20);
-		var said = Run("touch " + Screen(zombie.transform.position));
-		for (int i = 0; i < 20 && !said.Contains("criticalDeath"); i++) said += Run("wait 0.05");
+		var said = HoldUntil(zombie.transform.position, "criticalDeath");
 		Assert.True(Score >= 15);
 		said += Run("wait 0.5");
 		Assert.False(zombie.gameObject.activeSelf);
@@ -180,8 +187,7 @@ public class CombatTests : GameTest
 		StartGame();
 		Get<Turret>("Turret").SetFireMode(1, 10);
 		var zombie = VisibleZombie();
-		string said = Run("touch " + Screen(zombie.transform.position));
-		for (int i = 0; i < 20 && !said.Contains("audio: event zombie_basic_deadBurn"); i++) said += Run("wait 0.05");
+		string said = HoldUntil(zombie.transform.position, "audio: event zombie_basic_deadBurn");
 		Run("release");
 		Assert.Contains("audio: event zombie_basic_deadBurn", said);
 		Assert.True(zombie.GetComponent<Fade>().ReturnFireState());
