@@ -143,7 +143,7 @@ public class Enemy : MonoBehaviour
 
     public virtual void TryGroan()
     {
-        global::DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("zombie_basic_groan3");
+        global::DarkTonic.MasterAudio.MasterAudio.PlaySound3DFollowTransformAndForget("zombie_basic_groan3", ch_transform);
         Invoke("TryGroan", UnityEngine.Random.Range(groanTimerMin, groanTimerMax));
     }
 
@@ -272,7 +272,7 @@ public class Enemy : MonoBehaviour
         }
         else
         {
-            if (!alive)
+            if (!alive && !exploded)
             {
                 if (canDropUpgrades)
                 {

@@ -35,7 +35,8 @@ public class FPS_SCRIPT : MonoBehaviour
 	// Update is called once per frame
 	public void  Update ()
 	{
-		// Scaled time, so the display stops updating while paused.
+		// Scaled time, so the display stops updating while paused; paused frames add nothing.
+		if(Time.deltaTime == 0) return;
 		timeleft -= Time.deltaTime;
 		
 		// Sums the per-frame rate. At 60 fps for 0.5 seconds, 30 frames add to 1800, and the

@@ -31,7 +31,7 @@ public class SpawnManager : MonoBehaviour
 	//Waves
 	int waveNumber = 1;
 	/// <summary>
-	/// Starts at 0 against a wave of 1, so the first frame writes "Wave 1" and runs waveFade.
+	/// Set to the first wave in Start, which writes "Wave 1" and runs waveFade once.
 	/// </summary>
 	int oldWaveNum;
 
@@ -94,6 +94,8 @@ public class SpawnManager : MonoBehaviour
 	//====================================
 	void Start ()
 	{
+		waveGUI.text = "Wave " + waveNumber.ToString();
+		oldWaveNum = waveNumber;
 		waveFade();
 	}
 	

@@ -67,6 +67,7 @@ namespace DarkTonic.MasterAudio
 	public static class MasterAudio
 	{
 		public static void PlaySoundAndForget(string sType) => Engine.Print("audio: play " + sType);
+		public static void PlaySound3DFollowTransformAndForget(string sType, Transform sourceTrans) => Engine.Print("audio: play " + sType + " at " + sourceTrans.name);
 		public static void FireCustomEvent(string customEventName, Vector3 originPoint) => Engine.Print("audio: event " + customEventName);
 		public static void StopSoundGroupOfTransform(Transform trans, string sType) => Engine.Print("audio: stop " + sType + " of " + trans.name);
 		public static void FadeOutSoundGroupOfTransform(Transform trans, string sType, float fadeTime) => Engine.Print("audio: fade out " + sType + " of " + trans.name + " over " + fadeTime + " s");
