@@ -85,7 +85,4 @@ public class Bullet : MonoBehaviour
     {
         turretReference = theTurret;
     }
-    public virtual void Main()
-    {
-    }
 }

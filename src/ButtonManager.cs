@@ -65,7 +65,4 @@ public class ButtonManager : MonoBehaviour
     public virtual void OnTwitterShareTap()
     {
     }
-    public virtual void Main()
-    {
-    }
 }

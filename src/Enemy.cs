@@ -373,7 +373,4 @@ public class Enemy : MonoBehaviour
         ch_rigidbody2D.drag = deathDrag;
         ch_animation.Play("zombie_basic_death");
     }
-    public virtual void Main()
-    {
-    }
 }

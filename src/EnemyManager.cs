@@ -27,7 +27,4 @@ public class EnemyManager : MonoBehaviour
     {
         return countZombies;
     }
-    public virtual void Main()
-    {
-    }
 }

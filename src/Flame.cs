@@ -8,7 +8,4 @@ public class Flame : MonoBehaviour
     {
         ((Fade)(obj.transform.parent.GetComponent(typeof(Fade)))).FireOn();
     }
-    public virtual void Main()
-    {
-    }
 }

@@ -367,7 +367,4 @@ public class Turret : MonoBehaviour
             }
         }
     }
-    public virtual void Main()
-    {
-    }
 }

@@ -45,7 +45,4 @@ public class Upgrade : MonoBehaviour
     {
         turretHitRef = null;
     }
-    public virtual void Main()
-    {
-    }
 }
