@@ -143,7 +143,7 @@ public class Enemy : MonoBehaviour
 
     public virtual void TryGroan()
     {
-        global::DarkTonic.MasterAudio.MasterAudio.PlaySound3DFollowTransformAndForget("zombie_basic_groan3", ch_transform);
+        MasterAudio.PlaySound3DFollowTransformAndForget("zombie_basic_groan3", ch_transform);
         Invoke("TryGroan", UnityEngine.Random.Range(groanTimerMin, groanTimerMax));
     }
 
@@ -259,8 +259,8 @@ public class Enemy : MonoBehaviour
             }
             if (life <= 0)
             {
-                global::DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("zombie_basic_hit");
-                global::DarkTonic.MasterAudio.MasterAudio.StopSoundGroupOfTransform(ch_transform, "zombie_basic_groan3");
+                MasterAudio.PlaySoundAndForget("zombie_basic_hit");
+                MasterAudio.StopSoundGroupOfTransform(ch_transform, "zombie_basic_groan3");
                 CancelInvoke("TryGroan");
                 CancelMove();
                 ch_fade.FadeOn();
@@ -278,7 +278,7 @@ public class Enemy : MonoBehaviour
                 {
                     ch_miscManager.RandomPowerUpDrop(ch_transform);
                 }
-                global::DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("zombie_basic_criticalDeath");
+                MasterAudio.PlaySoundAndForget("zombie_basic_criticalDeath");
                 ch_scoreManager.AddScore((int)(killScore * 0.5f));
                 explodeDecalRef = PathologicalGames.PoolManager.Pools["Zombie_Basic_Decals"].Spawn(ArrayExplodeDecals[UnityEngine.Random.Range(0, ((ICollection)ArrayExplodeDecals).Count)], ch_transform.position, ch_transform.rotation);
                 if (internalFire)
@@ -295,7 +295,7 @@ public class Enemy : MonoBehaviour
     {
         if (alive && ch_fade.GetIsVisible())
         {
-            global::DarkTonic.MasterAudio.MasterAudio.StopSoundGroupOfTransform(ch_transform, "zombie_basic_groan3");
+            MasterAudio.StopSoundGroupOfTransform(ch_transform, "zombie_basic_groan3");
             CancelInvoke("TryGroan");
             life = 0;
             CancelMove();
@@ -352,7 +352,7 @@ public class Enemy : MonoBehaviour
         if (turretToAttack != null && alive)
         {
             ((Turret)turretToAttack.GetComponent(typeof(Turret))).applyDamage(dam);
-            global::DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("zombie_basic_attack");
+            MasterAudio.PlaySoundAndForget("zombie_basic_attack");
         }
     }
 
@@ -363,8 +363,8 @@ public class Enemy : MonoBehaviour
 
     public virtual void selfDeath()
     {
-        global::DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("zombie_basic_hit");
-        global::DarkTonic.MasterAudio.MasterAudio.StopSoundGroupOfTransform(ch_transform, "zombie_basic_groan3");
+        MasterAudio.PlaySoundAndForget("zombie_basic_hit");
+        MasterAudio.StopSoundGroupOfTransform(ch_transform, "zombie_basic_groan3");
         CancelInvoke("TryGroan");
         CancelMove();
         ch_fade.FadeOn();

@@ -120,7 +120,7 @@ public class Turret : MonoBehaviour
                 if (fireMode == -1 && !flameThrowerOn)
                 {
                     flameThrowerOn = true;
-                    global::DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("turret_basic_flamethrowerShoot");
+                    MasterAudio.PlaySoundAndForget("turret_basic_flamethrowerShoot");
                     flameThrowerPE.Play();
                 }
             }
@@ -130,7 +130,7 @@ public class Turret : MonoBehaviour
             if (flameThrowerOn)
             {
                 flameThrowerOn = false;
-                global::DarkTonic.MasterAudio.MasterAudio.StopAllOfSound("turret_basic_flamethrowerShoot");
+                MasterAudio.StopAllOfSound("turret_basic_flamethrowerShoot");
                 flameThrowerPE.Stop();
             }
         }
@@ -139,19 +139,19 @@ public class Turret : MonoBehaviour
             if (fireMode == -1)
             {
                 PathologicalGames.PoolManager.Pools["Particles"].Spawn(fireRingPE, transform.position, transform.rotation);
-                global::DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("fireRing");
+                MasterAudio.PlaySoundAndForget("fireRing");
             }
             fireMode = 0;
             if (flameThrowerOn)
             {
                 flameThrowerOn = false;
-                global::DarkTonic.MasterAudio.MasterAudio.StopAllOfSound("turret_basic_flamethrowerShoot");
+                MasterAudio.StopAllOfSound("turret_basic_flamethrowerShoot");
                 flameThrowerPE.Stop();
             }
         }
         if (life <= 0)
         {
-            global::DarkTonic.MasterAudio.MasterAudio.StopAllOfSound("turret_basic_flamethrowerShoot");
+            MasterAudio.StopAllOfSound("turret_basic_flamethrowerShoot");
             flameThrowerPE.Stop();
             ((Component)flameThrowerPE).transform.parent = null;
             ch_turretManager.removeTurret(((Component)this).gameObject);
@@ -177,7 +177,7 @@ public class Turret : MonoBehaviour
             shot = PathologicalGames.PoolManager.Pools["Bullets"].Spawn(bulletTypes[fireMode], bulletSpawn.position, ch_transform.rotation);
             ((Bullet)((Component)shot).GetComponent(typeof(Bullet))).AssignTurretRef(this);
             ((Component)shot).GetComponent<Rigidbody2D>().AddForce(lookPos.normalized * (float)shotForce);
-            global::DarkTonic.MasterAudio.MasterAudio.PlaySoundAndForget("bullet_basic_shot");
+            MasterAudio.PlaySoundAndForget("bullet_basic_shot");
             canShoot = false;
             currentShotPE = PathologicalGames.PoolManager.Pools["Bullets"].Spawn(shotFlameSmokeLightPE, muzzleSpawn.position, muzzleSpawn.rotation);
         }
