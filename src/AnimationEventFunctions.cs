@@ -25,7 +25,7 @@ public class AnimationEventFunctions : MonoBehaviour
 	public void  SpawnObject (int objArrayIndex)
 	{
 		// The effect is created without the pool and is not tracked here.
-		GameObject spawnedEffect = (GameObject)Instantiate(ArrayObjects[objArrayIndex], transform.position, transform.rotation);
+		Instantiate(ArrayObjects[objArrayIndex], transform.position, transform.rotation);
 	}
 	
 	// Despawn Object

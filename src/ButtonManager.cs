@@ -42,15 +42,15 @@ public class ButtonManager : MonoBehaviour
     public virtual void GameOver()
     {
         gameOverButtons.SetActive(true);
-        ((Component)button_Menu).gameObject.SetActive(true);
-        ((Component)button_Image).gameObject.SetActive(true);
+        button_Menu.gameObject.SetActive(true);
+        button_Image.gameObject.SetActive(true);
     }
 
     public virtual void buttonMenuActive(bool val)
     {
-        ((Component)button_Menu).gameObject.SetActive(val);
-        ((Component)button_Image).gameObject.SetActive(val);
-        ((Component)pausedGUI).gameObject.SetActive(val);
+        button_Menu.gameObject.SetActive(val);
+        button_Image.gameObject.SetActive(val);
+        pausedGUI.gameObject.SetActive(val);
     }
 
     public virtual void LoadLevel(int level)

@@ -127,7 +127,7 @@ public class Enemy : MonoBehaviour
     {
         Invoke("SpawnIdleOff", initSpawnIdle);
         Invoke("TryGroan", UnityEngine.Random.Range(groanTimerMin, groanTimerMax));
-        turretToAttack = ch_turretManager.closestTurretToParameter(((Component)this).gameObject);
+        turretToAttack = ch_turretManager.closestTurretToParameter(gameObject);
         if (turretToAttack != null)
         {
             snapRotationToTarget(turretToAttack);
@@ -158,11 +158,11 @@ public class Enemy : MonoBehaviour
         {
             deadZombieDecalReference = PathologicalGames.PoolManager.Pools["Zombie_Basic_Decals"].Spawn(deadDecalExplode, transform.position, transform.rotation);
         }
-        ((SpriteRenderer)((Component)deadZombieDecalReference).GetComponent(typeof(SpriteRenderer))).color = ch_spriteRenderer.color;
+        ((SpriteRenderer)deadZombieDecalReference.GetComponent(typeof(SpriteRenderer))).color = ch_spriteRenderer.color;
         if (ch_fade.ReturnFireState())
         {
-            ((Fade)((Component)deadZombieDecalReference).GetComponent(typeof(Fade))).SetPreviousBurnEffect(ch_fade.ReturnCurrentBurnEffect());
-            ((Fade)((Component)deadZombieDecalReference).GetComponent(typeof(Fade))).FireOn();
+            ((Fade)deadZombieDecalReference.GetComponent(typeof(Fade))).SetPreviousBurnEffect(ch_fade.ReturnCurrentBurnEffect());
+            ((Fade)deadZombieDecalReference.GetComponent(typeof(Fade))).FireOn();
         }
         CancelInvoke();
         ch_fade.ResetState();
@@ -173,7 +173,7 @@ public class Enemy : MonoBehaviour
         exploded = false;
         moving = false;
         ch_rigidbody2D.drag = idleDrag;
-        ((Behaviour)ch_collider2D).enabled = true;
+        ch_collider2D.enabled = true;
         decalRef = null;
         explodeDecalRef = null;
         deadZombieDecalReference = null;
@@ -227,7 +227,7 @@ public class Enemy : MonoBehaviour
         if (moving == moveCheck && turretToAttack != null)
         {
             snapRotationToTarget(turretToAttack);
-            ch_rigidbody2D.AddForce((Vector2)((new Vector2(moveDirection.normalized.x, moveDirection.normalized.y)) * (float)moveSpeed));
+            ch_rigidbody2D.AddForce(new Vector2(moveDirection.normalized.x, moveDirection.normalized.y) * moveSpeed);
         }
     }
 
@@ -252,10 +252,10 @@ public class Enemy : MonoBehaviour
         if (alive && ch_fade.GetIsVisible())
         {
             life -= damage;
-            decalRef = PathologicalGames.PoolManager.Pools["Zombie_Basic_Decals"].Spawn(ArrayBloodDecals[UnityEngine.Random.Range(0, ((ICollection)ArrayBloodDecals).Count)], transform.position, transform.rotation);
+            decalRef = PathologicalGames.PoolManager.Pools["Zombie_Basic_Decals"].Spawn(ArrayBloodDecals[UnityEngine.Random.Range(0, ArrayBloodDecals.Length)], transform.position, transform.rotation);
             if (internalFire)
             {
-                ((Fade)((Component)decalRef).GetComponent(typeof(Fade))).FireOn();
+                ((Fade)decalRef.GetComponent(typeof(Fade))).FireOn();
             }
             if (life <= 0)
             {
@@ -280,10 +280,10 @@ public class Enemy : MonoBehaviour
                 }
                 MasterAudio.PlaySoundAndForget("zombie_basic_criticalDeath");
                 ch_scoreManager.AddScore((int)(killScore * 0.5f));
-                explodeDecalRef = PathologicalGames.PoolManager.Pools["Zombie_Basic_Decals"].Spawn(ArrayExplodeDecals[UnityEngine.Random.Range(0, ((ICollection)ArrayExplodeDecals).Count)], ch_transform.position, ch_transform.rotation);
+                explodeDecalRef = PathologicalGames.PoolManager.Pools["Zombie_Basic_Decals"].Spawn(ArrayExplodeDecals[UnityEngine.Random.Range(0, ArrayExplodeDecals.Length)], ch_transform.position, ch_transform.rotation);
                 if (internalFire)
                 {
-                    ((Fade)((Component)explodeDecalRef).GetComponent(typeof(Fade))).FireOn();
+                    ((Fade)explodeDecalRef.GetComponent(typeof(Fade))).FireOn();
                 }
                 exploded = true;
                 ch_animation.Play("zombie_basic_explode");

@@ -125,11 +125,11 @@ public class Menu_ButtonManager : MonoBehaviour {
 
 	// Button state - Down
 	virtual public void PressDown(TextMeshProUGUI theText){
-		theText.color = (Color)new Color32(255,0,0,255);
+		theText.color = new Color32(255,0,0,255);
 	}
 
 	// Button state - Up
 	virtual public void PressUp(TextMeshProUGUI theText){
-		theText.color = (Color)new Color32(255,255,255,255);
+		theText.color = new Color32(255,255,255,255);
 	}
 }

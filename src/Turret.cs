@@ -90,7 +90,7 @@ public class Turret : MonoBehaviour
         ch_turretManager = (TurretManager)GameManager.GetComponent(typeof(TurretManager));
         ch_miscManager = (MiscManager)GameManager.GetComponent(typeof(MiscManager));
         ch_scoreManager = (ScoreManager)GameManager.GetComponent(typeof(ScoreManager));
-        ch_turretManager.addTurret(((Component)this).gameObject);
+        ch_turretManager.addTurret(gameObject);
         initLife = life;
         initCoolDownTime = coolDownTime;
     }
@@ -153,10 +153,10 @@ public class Turret : MonoBehaviour
         {
             MasterAudio.StopAllOfSound("turret_basic_flamethrowerShoot");
             flameThrowerPE.Stop();
-            ((Component)flameThrowerPE).transform.parent = null;
-            ch_turretManager.removeTurret(((Component)this).gameObject);
+            flameThrowerPE.transform.parent = null;
+            ch_turretManager.removeTurret(gameObject);
             Object.Instantiate(deathExplosion, ch_transform.position, ch_transform.rotation);
-            Object.Destroy(((Component)this).gameObject);
+            Object.Destroy(gameObject);
         }
     }
 
@@ -175,8 +175,8 @@ public class Turret : MonoBehaviour
         if (canShoot)
         {
             shot = PathologicalGames.PoolManager.Pools["Bullets"].Spawn(bulletTypes[fireMode], bulletSpawn.position, ch_transform.rotation);
-            ((Bullet)((Component)shot).GetComponent(typeof(Bullet))).AssignTurretRef(this);
-            ((Component)shot).GetComponent<Rigidbody2D>().AddForce(lookPos.normalized * (float)shotForce);
+            ((Bullet)shot.GetComponent(typeof(Bullet))).AssignTurretRef(this);
+            shot.GetComponent<Rigidbody2D>().AddForce(lookPos.normalized * shotForce);
             MasterAudio.PlaySoundAndForget("bullet_basic_shot");
             canShoot = false;
             currentShotPE = PathologicalGames.PoolManager.Pools["Bullets"].Spawn(shotFlameSmokeLightPE, muzzleSpawn.position, muzzleSpawn.rotation);
@@ -216,7 +216,7 @@ public class Turret : MonoBehaviour
     {
         if (!EventSystem.current.IsPointerOverGameObject())
         {
-            worldTouch = ((Component)Camera.main).GetComponent<Camera>().ScreenToWorldPoint(touch.Position);
+            worldTouch = Camera.main.ScreenToWorldPoint(touch.Position);
             hit = Physics2D.Raycast(new Vector2(worldTouch.x, worldTouch.y), Vector2.zero, float.PositiveInfinity, 1 << 14);
             if (!ch_miscManager.GetPause())
             {
@@ -244,7 +244,7 @@ public class Turret : MonoBehaviour
 
     public virtual void OnTouchMoved(ITouch touch)
     {
-        worldTouch = ((Component)Camera.main).GetComponent<Camera>().ScreenToWorldPoint(touch.Position);
+        worldTouch = Camera.main.ScreenToWorldPoint(touch.Position);
         hit = Physics2D.Raycast(new Vector2(worldTouch.x, worldTouch.y), Vector2.zero, float.PositiveInfinity, 1 << 14);
         if (!ch_miscManager.GetPause())
         {
@@ -287,7 +287,7 @@ public class Turret : MonoBehaviour
 
     public virtual void moveOnInput(Vector2 input)
     {
-        lookPos = ((Component)Camera.main).GetComponent<Camera>().ScreenToWorldPoint(input);
+        lookPos = Camera.main.ScreenToWorldPoint(input);
         lookPos.z = 0;
         lookPos -= ch_transform.position;
         angle = Mathf.Atan2(lookPos.y, lookPos.x) * Mathf.Rad2Deg;
@@ -298,7 +298,7 @@ public class Turret : MonoBehaviour
     public virtual void applyDamage(int damage)
     {
         life -= damage;
-        PathologicalGames.PoolManager.Pools["Particles"].Spawn(hitDamageFlashPE, ((Component)this).transform.position, ((Component)this).transform.rotation);
+        PathologicalGames.PoolManager.Pools["Particles"].Spawn(hitDamageFlashPE, transform.position, transform.rotation);
         float newColorVal = (life / initLife - 0.15f);
         var it = ch_spriteRenderer.color;
         it.g = newColorVal;
@@ -322,21 +322,21 @@ public class Turret : MonoBehaviour
             it = ch_spriteRenderer.color;
             it.b = newColorVal;
             ch_spriteRenderer.color = it;
-            PathologicalGames.PoolManager.Pools["Particles"].Spawn(healthEffectPE, ((Component)this).transform.position, ((Component)this).transform.rotation);
+            PathologicalGames.PoolManager.Pools["Particles"].Spawn(healthEffectPE, transform.position, transform.rotation);
             ch_scoreManager.AddScore(300);
         }
         else
         {
             if (val == -3)
             {
-                PathologicalGames.PoolManager.Pools["Particles"].Spawn(fireRingPE, ((Component)this).transform.position, ((Component)this).transform.rotation);
+                PathologicalGames.PoolManager.Pools["Particles"].Spawn(fireRingPE, transform.position, transform.rotation);
                 ch_scoreManager.AddScore(200);
             }
             else
             {
                 if (val == -4)
                 {
-                    PathologicalGames.PoolManager.Pools["Particles"].Spawn(armageddonPE, ((Component)this).transform.position, ((Component)this).transform.rotation);
+                    PathologicalGames.PoolManager.Pools["Particles"].Spawn(armageddonPE, transform.position, transform.rotation);
                     ch_scoreManager.AddScore(500);
                 }
                 else
