@@ -1,11 +1,6 @@
 using System;
-using System.Collections.Generic;
 using DarkTonic.MasterAudio;
 using UnityEngine;
-using System.Collections;
-using UnityScript.Lang;
-using System.Linq;
-using Object = UnityEngine.Object;
 
 [Serializable]
 public class Enemy : MonoBehaviour

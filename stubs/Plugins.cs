@@ -1,6 +1,5 @@
 // Stand-ins for the game's plug-ins: PathologicalGames' PoolManager (real pooling), DarkTonic's MasterAudio
-// (no sound device here: each call prints one line), TouchScript (fed the player's finger by the host) and
-// UnityScript.Lang (used only by `using`).
+// (no sound device here: each call prints one line) and TouchScript (fed the player's finger by the host).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -108,5 +107,3 @@ namespace TouchScript
 }
 
 namespace TouchScript.Gestures { }
-
-namespace UnityScript.Lang { }
