@@ -218,8 +218,7 @@ public class Enemy : MonoBehaviour
 
     public virtual void FixedUpdate()
     {
-        bool moveCheck = true;
-        if (moving == moveCheck && turretToAttack != null)
+        if (moving && turretToAttack != null)
         {
             snapRotationToTarget(turretToAttack);
             ch_rigidbody2D.AddForce(new Vector2(moveDirection.normalized.x, moveDirection.normalized.y) * moveSpeed);

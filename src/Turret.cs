@@ -263,9 +263,8 @@ public class Turret : MonoBehaviour
 
     public virtual void OnTouchEnded(ITouch touch)
     {
-        bool touchCheck = true;
         hit = Physics2D.Raycast(new Vector2(worldTouch.x, worldTouch.y), Vector2.zero, float.PositiveInfinity, 1 << 14);
-        if (hit.collider != null && pauseTouchCheck == touchCheck)
+        if (hit.collider != null && pauseTouchCheck)
         {
             pauseTouchCheck = false;
             isTouchingScreen = false;
@@ -299,14 +298,11 @@ public class Turret : MonoBehaviour
     {
         life -= damage;
         PathologicalGames.PoolManager.Pools["Particles"].Spawn(hitDamageFlashPE, transform.position, transform.rotation);
-        float newColorVal = (life / initLife - 0.15f);
-        var it = ch_spriteRenderer.color;
-        it.g = newColorVal;
-        ch_spriteRenderer.color = it;
-        newColorVal = (life / initLife - 0.15f);
-        it = ch_spriteRenderer.color;
-        it.b = newColorVal;
-        ch_spriteRenderer.color = it;
+        float newColorVal = life / initLife - 0.15f;
+        var color = ch_spriteRenderer.color;
+        color.g = newColorVal;
+        color.b = newColorVal;
+        ch_spriteRenderer.color = color;
     }
 
     public virtual void SetFireMode(int val, float coolDown)
@@ -315,13 +311,10 @@ public class Turret : MonoBehaviour
         {
             life = (int)initLife;
             float newColorVal = 0.784313726f;
-            var it = ch_spriteRenderer.color;
-            it.g = newColorVal;
-            ch_spriteRenderer.color = it;
-            newColorVal = 0.784313726f;
-            it = ch_spriteRenderer.color;
-            it.b = newColorVal;
-            ch_spriteRenderer.color = it;
+            var color = ch_spriteRenderer.color;
+            color.g = newColorVal;
+            color.b = newColorVal;
+            ch_spriteRenderer.color = color;
             PathologicalGames.PoolManager.Pools["Particles"].Spawn(healthEffectPE, transform.position, transform.rotation);
             ch_scoreManager.AddScore(300);
         }
