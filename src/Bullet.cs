@@ -18,7 +18,7 @@ public class Bullet : MonoBehaviour
 
     public float despawnTime = 0.5f;
 
-    private Enemy enemyRefJS;
+    private Enemy enemyRef;
 
     private Turret turretReference;
 
@@ -38,7 +38,7 @@ public class Bullet : MonoBehaviour
     public virtual void OnDespawned()
     {
         turretReference = null;
-        enemyRefJS = null;
+        enemyRef = null;
         CancelInvoke();
     }
 
@@ -51,18 +51,18 @@ public class Bullet : MonoBehaviour
     {
         if (coll.gameObject.CompareTag("enemy"))
         {
-            enemyRefJS = (Enemy)coll.gameObject.GetComponent(typeof(Enemy));
+            enemyRef = (Enemy)coll.gameObject.GetComponent(typeof(Enemy));
             PathologicalGames.PoolManager.Pools["Bullets"].Spawn(bulletShot, shotEffectSpawn.position, ch_transform.rotation);
             if (isBasic)
             {
-                enemyRefJS.applyDamage(10);
+                enemyRef.applyDamage(10);
             }
             else
             {
                 if (isFire)
                 {
-                    enemyRefJS.SetInternalFire(true);
-                    enemyRefJS.applyDamage(10);
+                    enemyRef.SetInternalFire(true);
+                    enemyRef.applyDamage(10);
                     ((Fade)coll.gameObject.GetComponent(typeof(Fade))).FireOn();
                 }
             }

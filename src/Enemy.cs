@@ -78,7 +78,7 @@ public class Enemy : MonoBehaviour
 
     private SpriteRenderer ch_spriteRenderer;
 
-    //JS script references
+    //Manager script references
     private TurretManager ch_turretManager;
 
     private EnemyManager ch_enemyManager;
@@ -308,9 +308,9 @@ public class Enemy : MonoBehaviour
         }
     }
 
-    public virtual void snapRotationToTarget(GameObject @object)
+    public virtual void snapRotationToTarget(GameObject target)
     {
-        moveDirection = @object.transform.position - ch_transform.position;
+        moveDirection = target.transform.position - ch_transform.position;
         angle = Mathf.Atan2(moveDirection.y, moveDirection.x) * Mathf.Rad2Deg;
         angle -= 90;
         ch_rigidbody2D.MoveRotation(angle);

@@ -32,7 +32,7 @@ public class Fade : MonoBehaviour {
 	private SpriteRenderer ch_spriteRenderer;
 
 	//Components Found on this Game Object
-	private Enemy enemyJS;
+	private Enemy enemy;
 
 	//////////////////////////////////////////////////////
 	// Awake Function
@@ -45,7 +45,7 @@ public class Fade : MonoBehaviour {
 		ch_spriteRenderer = (SpriteRenderer)this.GetComponent("SpriteRenderer");
 
 		if(this.gameObject.CompareTag("enemy"))
-			enemyJS = (Enemy)this.GetComponent("Enemy");
+			enemy = (Enemy)this.GetComponent("Enemy");
 
 		// Kept so the fire interval can be undone when burning ends or on reset.
 		initFadeCoolDownTime = fadeCoolDownTime;
@@ -190,10 +190,10 @@ public class Fade : MonoBehaviour {
 
             }
 
-            if (enemyJS != null) {
+            if (enemy != null) {
 
-				enemyJS.applyFire ();
-				enemyJS.SetInternalFire (true);
+				enemy.applyFire ();
+				enemy.SetInternalFire (true);
 
 			} else {
 

@@ -60,7 +60,7 @@ public class TurretManager : MonoBehaviour
 	//====================================
 	//FIND CLOSEST TURRET
 	//====================================
-	public GameObject  closestTurretToParameter (GameObject  Object)
+	public GameObject  closestTurretToParameter (GameObject  target)
 	{
 		// A turret farther than this start value is never chosen, and null comes back.
 		float closestDistance = 999999;
@@ -72,7 +72,7 @@ public class TurretManager : MonoBehaviour
 		{
 			foreach(GameObject turret in listTurrets)
 			{
-				currentDistance = Vector3.Distance(Object.transform.position, turret.transform.position);
+				currentDistance = Vector3.Distance(target.transform.position, turret.transform.position);
 				if(currentDistance < closestDistance)
 				{
 					closestDistance = currentDistance;

@@ -19,9 +19,9 @@ public class Upgrade : MonoBehaviour
         ch_transform = (Transform)GetComponent(typeof(Transform));
     }
 
-    public virtual void SetTurretHitRef(Turret @ref)
+    public virtual void SetTurretHitRef(Turret turret)
     {
-        turretHitRef = @ref;
+        turretHitRef = turret;
     }
 
     public virtual void ApplyUpgrade()
